@@ -191,17 +191,20 @@ public class ComputerPlayer : MonoBehaviour
             mainDice.GetComponent<Dice2D>().Disable();
             yield return new WaitForSeconds(0.75f);
             List<Token> nestTokens = GetNestedTokens();
-            // Each earlier six frees one nested token. Rolls 6, 3 stop at slot 1, so nestTokens[0]
-            // comes out and slot drops to 0.
+            // Each earlier six frees one nested token, while any are nested. Rolls 6, 3 stop at
+            // slot 1, so nestTokens[0] comes out and slot drops to 0.
             if (slot == 1)
             {
-                nestTokens[0].ComeOutOfNest();
+                if (nestTokens.Count > 0)
+                    nestTokens[0].ComeOutOfNest();
                 slot--;
             }
             else if (slot == 2)
             {
-                nestTokens[0].ComeOutOfNest();
-                nestTokens[1].ComeOutOfNest();
+                if (nestTokens.Count > 0)
+                    nestTokens[0].ComeOutOfNest();
+                if (nestTokens.Count > 1)
+                    nestTokens[1].ComeOutOfNest();
                 slot -= 2;
             }
            
@@ -221,10 +224,9 @@ public class ComputerPlayer : MonoBehaviour
         outcomes[2] = diceOutcomes[0] + diceOutcomes[1] + diceOutcomes[2];
 
         print("Selecting Random token");
-        // With integer bounds, Random.Range excludes the maximum, so only tokens 0, 1 or 2 are
-        // picked, and the move uses only the first slot's value.
-        tokens[UnityEngine.Random.Range(0, 3)].Move(diceOutcomes[0]);
-        GameController.instance.TurnActivePlayer();
+        // With integer bounds, Random.Range excludes the maximum, so any of the tokens is picked,
+        // and the move uses only the first slot's value.
+        tokens[UnityEngine.Random.Range(0, tokens.Length)].Move(diceOutcomes[0]);
     }
     public Token[] GetTokens()
     {

@@ -40,9 +40,8 @@ public class GameController : MonoBehaviour {
       computerPlayer.OnTurnFinished();
 
     activePlayerIndex = (activePlayerIndex == Players.Length - 1) ? 0 : activePlayerIndex + 1;
-    // Only one inactive seat is skipped. That fits the layouts InitializePlayers builds, where two
-    // players sit at seats 0 and 2.
-    if (!Players[activePlayerIndex].activeSelf)
+    // Every inactive seat is skipped.
+    while (!Players[activePlayerIndex].activeSelf)
       activePlayerIndex = (activePlayerIndex == Players.Length - 1) ? 0 : activePlayerIndex + 1;
 
     activePlayer = Players[activePlayerIndex].GetComponent<Player>();
@@ -102,24 +101,33 @@ public class GameController : MonoBehaviour {
       case PlayMode.TwoPlayers: 
         Players[1].SetActive(false);
         Players[3].SetActive(false);
-        Players[0].GetComponent<Player>().Reset();
-        Players[2].GetComponent<Player>().Reset();
+        ResetSeat(Players[0]);
+        ResetSeat(Players[2]);
         break;
       case PlayMode.ThreePlayers:
         Players[3].SetActive(false);
-        Players[0].GetComponent<Player>().Reset();
-        Players[1].GetComponent<Player>().Reset();
-        Players[2].GetComponent<Player>().Reset();
+        ResetSeat(Players[0]);
+        ResetSeat(Players[1]);
+        ResetSeat(Players[2]);
         break;
       case PlayMode.FourPlayers:
-        Players[0].GetComponent<Player>().Reset();
-        Players[1].GetComponent<Player>().Reset();
-        Players[2].GetComponent<Player>().Reset();
-        Players[3].GetComponent<Player>().Reset();
+        ResetSeat(Players[0]);
+        ResetSeat(Players[1]);
+        ResetSeat(Players[2]);
+        ResetSeat(Players[3]);
         break;
       default:
         break;
     }
+  }
+
+  // A seat holds either a Player or a ComputerPlayer.
+  void ResetSeat(GameObject seat) {
+    var p = seat.GetComponent<Player>();
+    if (p != null)
+      p.Reset();
+    else
+      seat.GetComponent<ComputerPlayer>().Reset();
   }
 
   public Player GetActivePlayer() {

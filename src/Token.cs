@@ -109,7 +109,8 @@ public class Token : MonoBehaviour {
     // Four tokens on the last square win. The turn passes before the winner's seat is switched
     // off.
     if (currentIndex == 56 && stop.GetTokensCount() == 4) {
-      var player = GetComponentInParent<Player>();
+      // The token's own seat, a Player or a ComputerPlayer.
+      var player = transform.parent;
       GameController.instance.TurnActivePlayer();
       player.gameObject.SetActive(false);
       UIController.instance.SetGameWinUI(player.name);
