@@ -218,10 +218,10 @@ public class Player : MonoBehaviour {
 
   // This is the only function that triggers moving the tokens with respect to the gaming round selectors
   public void OnPerformMove(Token token) {
-    selectedToken = token;
     // token is null when a clicked stop held none of this player's tokens, and the click is then
     // ignored.
-    if (selectedToken) {
+    if (token) {
+      selectedToken = token;
       switch (slot) {
         case 0: PerformOneRoundMove(); break;
         case 1: PerformTwoRoundsMove(); break;

@@ -148,6 +148,8 @@ public class GameTests {
 
     Click("RedToken4");
     Assert.Equal(new[] { 6, 3 }, new[] { Get<Dice2D>("Choice1").Value, Get<Dice2D>("Choice2").Value });
+    // A stop holding none of Red's tokens ignores the click.
+    Click("Square13");
     Click("Choice2");
     Assert.False(Find("RoundSelector(Clone)"));
     Assert.True(At("RedToken4", "Square5"));
