@@ -45,10 +45,19 @@ public class GameTests {
     Get<Dice2D>(colour + "Dice").Value = value;
   }
 
-  static void WaitForComputer() {
+  // Red, Green and Yellow roll a one with every token nested, then the computer rolls a six and
+  // this roll.
+  static void PassToComputer(int roll) {
+    Roll("Red", 1);
+    Roll("Green", 1);
+    Roll("Yellow", 1, 0);
     for (var i = 0; i < 600 && !Get<ComputerPlayer>("BluePlayer").IsActive; i++) {
       Engine.Frame();
     }
+    Settle("Blue", 6);
+    Engine.Run(.5f);
+    Settle("Blue", roll);
+    Engine.Run(3);
   }
 
   static string Output(Action run) {
@@ -200,14 +209,7 @@ public class GameTests {
   [Fact]
   public void ComputerRollsBringsOutForItsSixAndHandsOnOnce() {
     Start(home => home.OnFourPlayers());
-    Roll("Red", 1);
-    Roll("Green", 1);
-    Roll("Yellow", 1, 0);
-    WaitForComputer();
-    Settle("Blue", 6);
-    Engine.Run(.5f);
-    Settle("Blue", 3);
-    Engine.Run(3);
+    PassToComputer(3);
     Assert.False(Get<Token>("BlueToken1").IsNested());
     Assert.False(Get<ComputerPlayer>("BluePlayer").IsActive);
     Assert.True(Get<Player>("RedPlayer").IsActive);
@@ -226,14 +228,7 @@ public class GameTests {
 
     // A six and then a one find no token nested, and the six brings only the fourth token home.
     for (var round = 0; round < 20 && !Find("GameWinUI").activeSelf; round++) {
-      Roll("Red", 1);
-      Roll("Green", 1);
-      Roll("Yellow", 1, 0);
-      WaitForComputer();
-      Settle("Blue", 6);
-      Engine.Run(.5f);
-      Settle("Blue", 1);
-      Engine.Run(3);
+      PassToComputer(1);
     }
     Assert.True(Find("GameWinUI").activeSelf);
     Assert.Equal("BluePlayer", Get<Text>("WinnerText").text);
