@@ -20,10 +20,7 @@ namespace GoogleMobileAds.Api {
     // A full-width banner.
     public static readonly AdSize SmartBanner = new AdSize(-1, -2);
 
-    public AdSize(int width, int height) { Width = width; Height = height; }
-
-    public int Width { get; }
-    public int Height { get; }
+    public AdSize(int width, int height) { }
   }
 
   public enum AdPosition { Top, Bottom }

@@ -132,16 +132,6 @@ namespace UnityEngine {
       return found.ToArray();
     }
 
-    public T GetComponentInParent<T>() {
-      for (var t = transform; t != null; t = t.parent) {
-        var component = t.GetComponent<T>();
-        if (component != null) {
-          return component;
-        }
-      }
-      return default(T);
-    }
-
     // Calls the method on every script of this object and of each parent; active objects only.
     public void SendMessageUpwards(string methodName, object value = null) {
       if (!gameObject.activeInHierarchy) {
