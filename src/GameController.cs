@@ -119,6 +119,10 @@ public class GameController : MonoBehaviour {
       default:
         break;
     }
+
+    // A seat switched off while it has the turn hands the turn on.
+    if (!Players[activePlayerIndex].activeSelf)
+      TurnActivePlayer();
   }
 
   // A seat holds either a Player or a ComputerPlayer.

@@ -54,6 +54,10 @@ public class Player : MonoBehaviour {
   }
 
   void PerformTwoRoundsMove() {
+    // As at slot 0, only a highlighted token is played.
+    if (!selectedToken.IsHighlighted())
+      return;
+
     // At slot 1 the rolls are a six and then a non-six. Leaving the nest spends the six, so
     // [6,4,0] becomes [4,0,0] at slot 0.
     if (selectedToken.IsNested()) {
@@ -78,6 +82,9 @@ public class Player : MonoBehaviour {
   }
 
   void PerformThreeRoundsMove() {
+    if (!selectedToken.IsHighlighted())
+      return;
+
     // At slot 2 the rolls are two sixes and then a non-six. Leaving the nest spends one six, so
     // [6,6,3] becomes [6,3,0].
     if (selectedToken.IsNested()) {
@@ -299,15 +306,20 @@ public class Player : MonoBehaviour {
       GameController.instance.TurnActivePlayer();
     }
     else if (hightlightedTokensCount == 1) {
-      // A single choice is played without a click, always with the first roll. For example,
-      // [6,4,0] at slot 1 moves 6 and leaves [4,0,0] at slot 0.
+      // A single choice is played without a click, with the first roll where it fits. For
+      // example, [6,4,0] at slot 1 moves 6 and leaves [4,0,0] at slot 0. Where a six overshoots,
+      // the latest roll, which the highlight checked, is played, and the sixes stay.
       DehighlightTokens();
       hightlightedToken.LeaveStop();
       if (hightlightedToken.IsNested()) {
         hightlightedToken.ComeOutOfNest();
       }
-      else {
+      else if (hightlightedToken.CanMove(diceOutcomes[0])) {
           hightlightedToken.Move(diceOutcomes[0]);
+      }
+      else {
+          hightlightedToken.Move(diceOutcomes[slot]);
+          diceOutcomes[slot] = diceOutcomes[0];
       }
       // Reset gaming round selectors
       diceOutcomes[0] = diceOutcomes[1];

@@ -28,6 +28,7 @@ public class Token : MonoBehaviour {
     nestPosition = transform.position;
     speed = 20f;
     currentIndex = -1;
+    targetIndex = currentIndex;
     Dehighlight();
     tokenSFX = GetComponents<AudioSource>();
   }
@@ -107,11 +108,12 @@ public class Token : MonoBehaviour {
     stop.AddToken(gameObject.GetComponent<Token>());
 
     // Four tokens on the last square win. The turn passes before the winner's seat is switched
-    // off.
+    // off; a computer's seat handed it on already when its move began.
     if (currentIndex == 56 && stop.GetTokensCount() == 4) {
       // The token's own seat, a Player or a ComputerPlayer.
       var player = transform.parent;
-      GameController.instance.TurnActivePlayer();
+      if (!player.GetComponent<ComputerPlayer>())
+        GameController.instance.TurnActivePlayer();
       player.gameObject.SetActive(false);
       UIController.instance.SetGameWinUI(player.name);
     }
@@ -187,8 +189,8 @@ public class Token : MonoBehaviour {
 
   // Check if the token meets an opponent on the provided step
   public bool CanKillOtherToken(int steps) {
-    Vector3 nextStop = path[currentIndex + steps].localPosition;
-    if (GameController.instance.GetTokenOnPosition(nextStop, transform.parent.tag) != null) {
+    Vector3 nextStop = path[currentIndex + steps].position;
+    if (GameController.instance.GetTokenOnPosition(nextStop, transform.parent.name) != null) {
       return true;
     }
     return false;

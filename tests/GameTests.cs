@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -60,6 +61,14 @@ public class GameTests {
     Engine.Run(3);
   }
 
+  // Puts a token out of its nest at a path index, as if it had walked there.
+  static void Place(string name, int index) {
+    foreach (var field in new[] { "currentIndex", "targetIndex" }) {
+      typeof(Token).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Get<Token>(name), index);
+    }
+    typeof(Token).GetField("inNest", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Get<Token>(name), false);
+  }
+
   static string Output(Action run) {
     var console = Console.Out;
     var output = new StringWriter();
@@ -83,21 +92,26 @@ public class GameTests {
     Assert.Equal(Color.gray, Get<SpriteRenderer>("GreenDice").color);
     Assert.Equal(Color.gray, Get<SpriteRenderer>("BlueDice").color);
 
-    Get<HomeUI>("HomeUI").OnFourPlayers();
-    Assert.True(Find("GamePlayUI").activeSelf);
-    Assert.False(Find("HomeUI").activeSelf);
-    Assert.True(Scene.Colours.All(colour => Find(colour + "Player").activeSelf));
+    // A game can be played from the menu too, and the first token out lands on its start square.
     Roll("Red", 6);
     Roll("Red", 3);
     Assert.True(At("RedToken4", "Square3"));
 
+    Get<HomeUI>("HomeUI").OnFourPlayers();
+    Engine.Run(1);
+    Assert.True(Find("GamePlayUI").activeSelf);
+    Assert.False(Find("HomeUI").activeSelf);
+    Assert.True(Scene.Colours.All(colour => Find(colour + "Player").activeSelf));
+    Assert.True(At("RedToken4", "RedNest4"));
+
     Engine.Press(KeyCode.Escape);
     Engine.Frame();
     Assert.True(Find("HomeUI").activeSelf);
-    Get<HomeUI>("HomeUI").OnThreePlayers();
+    // Green has the turn, and its seat switched off hands it on.
+    Get<HomeUI>("HomeUI").OnTwoPlayers();
     Engine.Run(1);
-    Assert.Equal(new[] { true, true, true, false }, Scene.Colours.Select(colour => Find(colour + "Player").activeSelf));
-    Assert.True(At("RedToken4", "RedNest4"));
+    Assert.Equal(new[] { true, false, true, false }, Scene.Colours.Select(colour => Find(colour + "Player").activeSelf));
+    Assert.True(Get<Player>("YellowPlayer").IsActive);
     Assert.True(Find("GamePlayUI").activeSelf);
 
     var quit = false;
@@ -144,6 +158,15 @@ public class GameTests {
     Assert.True(Get<CircleCollider2D>("RedToken4").enabled);
     Assert.True(Vector2.Distance(Find("RedToken1").transform.position, Find("Square0").transform.position) < .01f);
     Assert.True(Get<Player>("YellowPlayer").IsActive);
+
+    // A new game sends RedToken1 home while the stop still lists it; after a six, a click on the
+    // stop leaves the token, which is not highlighted, in its nest.
+    Get<HomeUI>("HomeUI").OnTwoPlayers();
+    Roll("Yellow", 1);
+    Roll("Red", 6);
+    Click("Square0");
+    Assert.True(Get<Token>("RedToken1").IsNested());
+    Assert.True(Get<Player>("RedPlayer").IsActive);
   }
 
   [Fact]
@@ -233,6 +256,7 @@ public class GameTests {
     Assert.True(Find("GameWinUI").activeSelf);
     Assert.Equal("BluePlayer", Get<Text>("WinnerText").text);
     Assert.False(Find("BluePlayer").activeSelf);
+    Assert.True(Get<Player>("RedPlayer").IsActive);
   }
 
   [Fact]
@@ -245,6 +269,16 @@ public class GameTests {
     Assert.False(token.CanMove(4));
     token.Move(3);
     Assert.False(token.CanMove(0));
+
+    // Red's one token still to finish cannot play the six, so its lone choice plays the three.
+    foreach (var name in new[] { "RedToken1", "RedToken2", "RedToken3" }) {
+      Place(name, 56);
+    }
+    Place("RedToken4", 52);
+    Roll("Red", 6);
+    Roll("Red", 3);
+    Assert.True(At("RedToken4", "RedHome5"));
+    Assert.True(Get<Player>("GreenPlayer").IsActive);
   }
 
   [Fact]
