@@ -69,7 +69,7 @@ public class Player : MonoBehaviour {
     else  {
       if (selectedToken.CanMove(diceOutcomes[0]) || selectedToken.CanMove(diceOutcomes[1])) {
         if (selectedToken.IsHighlighted()) {
-          var roundSelector = Instantiate(roundSelectorPrefab, selectedToken.transform.position + Vector3.up / 2f, Quaternion.identity) as GameObject;
+          var roundSelector = Instantiate(roundSelectorPrefab, selectedToken.transform.position + Vector3.up / 2f, Quaternion.identity);
           roundSelector.transform.position = selectedToken.transform.position + Vector3.up / 2f;
           roundSelector.GetComponent<RoundSelector>().Init(diceOutcomes);
           // Parented to the player so the selector's SendMessageUpwards reaches OnRoundSelected.
@@ -98,7 +98,7 @@ public class Player : MonoBehaviour {
     else {
       if (selectedToken.CanMove(diceOutcomes[0]) || selectedToken.CanMove(diceOutcomes[2])) {
         if (selectedToken.IsHighlighted()) {
-          var roundSelector = Instantiate(roundSelectorPrefab, selectedToken.transform.position + Vector3.up / 2f, Quaternion.identity) as GameObject;
+          var roundSelector = Instantiate(roundSelectorPrefab, selectedToken.transform.position + Vector3.up / 2f, Quaternion.identity);
           roundSelector.transform.position = selectedToken.transform.position + Vector3.up / 2f;
           roundSelector.GetComponent<RoundSelector>().Init(diceOutcomes);
           roundSelector.transform.parent = transform;
