@@ -44,7 +44,7 @@ public class Dice2D : MonoBehaviour {
 
     // Roll the dice
     for (var i = 0; i < 5; i++) {
-      Roll2();
+      RollFace();
       yield return new WaitForSeconds(0.1f);
     }
 
@@ -52,7 +52,7 @@ public class Dice2D : MonoBehaviour {
     isRolling = false;
   }
 
-  private void Roll2() {
+  private void RollFace() {
     // Choose 1 - 6
     var value = Random.Range(0, 100);
     // Random.Range(0, 100) yields 0 to 99, and 0 to 20 give a six. Values 21 to 50 fall through to
