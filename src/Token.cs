@@ -121,10 +121,10 @@ public class Token : MonoBehaviour {
 
   public void LeaveStop() {
     if (currentIndex != -1) {
-      var addOn = path[currentIndex].GetComponent<Stop>();
-      if (addOn) {
+      var stop = path[currentIndex].GetComponent<Stop>();
+      if (stop) {
         // Removal goes by tag, so it takes a token of this colour off the stack.
-        addOn.RemoveToken(gameObject.tag);
+        stop.RemoveToken(gameObject.tag);
       }
     }
   }
