@@ -54,11 +54,11 @@ public class GameController : MonoBehaviour {
   }
 
   // Returns the token on the corresponding position
-  public Token GetTokenOnPosition(Vector3 position, string playerTag) {
+  public Token GetTokenOnPosition(Vector3 position, string playerName) {
     // Seats are matched by GameObject name, so the mover's own tokens are never returned. Inactive
     // seats are still searched.
     foreach (var player in Players) {
-      if (player.name != playerTag) {
+      if (player.name != playerName) {
         Token[] tokens = null;
         var p = player.GetComponent<Player>();
         if (p != null) {
