@@ -239,23 +239,23 @@ public class ComputerPlayer : MonoBehaviour
     /// </summary>
     void PerformPostHightlightTokens()
     {
-        int validateCount = 0;
+        int highlightedCount = 0;
         Token token = null;
         foreach (Token t in tokens)
         {
             if (t.IsHighlighted())
             {
-                validateCount++;
+                highlightedCount++;
                 token = t;
             }
 
         }
 
-        if (validateCount == 0)
+        if (highlightedCount == 0)
         {
             GameController.instance.TurnActivePlayer();
         }
-        else if (validateCount == 1)
+        else if (highlightedCount == 1)
         {
             token.LeaveStop();
             token.Move(diceOutcomes[0]);
